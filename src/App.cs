@@ -31,6 +31,9 @@ public static void Main(string[] args)
       //  Initialize the driver object (also queries the instrument ID and resets the instrument)
       driver.Initialize(ResourceName: "GPIB0::5::INSTR", IdQuery: true, Reset: true, OptionsString: String.Empty);
       
+      // Once the session is open, it is closed in the finally below, even when a later step fails
+      try
+      {
       //Calling this method of the driver object is optional-
       //it will reset the instrument to the factory default settings
       driver.Utility.Reset();
@@ -76,9 +79,12 @@ public static void Main(string[] args)
       double voltage;
       voltage = driver.Output.Measure(AgilentN57xxMeasureTypeEnum.AgilentN57xxMeasureVoltageDC);
       MessageBox.Show("Voltage Measurement = " + voltage);
-      
+      }
+      finally
+      {
       //To be nice and tidy, close the instrument
       driver.Close();
+      }
 
     }
 

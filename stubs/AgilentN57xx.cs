@@ -1,6 +1,7 @@
 // Stand-in for the power supply's driver library and the supply itself, a device this machine lacks.
 // The supply that answers at the resource is set by the environment variable N57XX_IDN, its identity
-// reply "maker,model,serial,firmware"; when it is unset, no instrument answers.
+// reply "maker,model,serial,firmware"; when it is unset, no instrument answers. Like a locked
+// resource, the supply answers one session at a time, until that session is closed.
 using System;
 
 namespace AgilentN57xxLib
@@ -28,6 +29,7 @@ public class AgilentN57xxClass : AgilentN57xx
 {
   public Output Output { get; } = new Output();
   public Identity Identity { get; private set; }
+  private static bool sessionOpen;
 
   public Utility Utility
   {
@@ -41,6 +43,11 @@ public class AgilentN57xxClass : AgilentN57xx
     {
       throw new InvalidOperationException("No instrument answers at " + ResourceName);
     }
+    if (sessionOpen)
+    {
+      throw new InvalidOperationException(ResourceName + " is held by a session that was not closed");
+    }
+    sessionOpen = true;
     Identity = new Identity(reply.Split(','));
     if (Reset)
     {
@@ -50,6 +57,7 @@ public class AgilentN57xxClass : AgilentN57xx
 
   public void Close()
   {
+    sessionOpen = false;
   }
 }
 

@@ -40,6 +40,14 @@ public class AppTests
   }
 
   [Fact]
+  public void ClosesSupplyWhenAStepFails()
+  {
+    // A reply without the firmware field makes reading the identity fail after Initialize.
+    Assert.Single(Run("Volta Labs,PS-30"));
+    Assert.Equal("Voltage Measurement = 3", Run("Volta Labs,PS-30,SN0042,2.1.7").Last());
+  }
+
+  [Fact]
   public void ShowsFailureWhenNoSupplyAnswers()
   {
     string message = Assert.Single(Run(null));
