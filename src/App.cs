@@ -74,7 +74,7 @@ public static void Main(string[] args)
       
       // Waits one second after enabling so the output can settle at the 3 V setpoint before it is
       // measured.
-      Thread.Sleep(1000);
+      Thread.Sleep(SpanOfTime);
       
       double voltage;
       voltage = driver.Output.Measure(AgilentN57xxMeasureTypeEnum.AgilentN57xxMeasureVoltageDC);
