@@ -52,7 +52,6 @@ public static void Main(string[] args)
                         + " "
                         + strFirmware );
 
-      //Concept 1, part 1 
       //Basic Example using the IVI measurement commands
       //In this example, the voltage is set to 3V and the power supply output is turned on
       //The voltage measurement is made, and then the connection to the instrument is closed
